@@ -217,8 +217,7 @@ public class ApiManager : MonoBehaviour {
 
 	IEnumerator PostScoreRequest()
 	{
-		String getID = PlayerPrefs.GetString("id");
-		WWW www = new WWW("http://api.game-server.example/api.php?action=RecordSore&id=" + WWW.EscapeURL(getID));
+		WWW www = new WWW("http://api.game-server.example/api.php?action=RecordSore&id=" + WWW.EscapeURL(PlayerPrefs.GetString("id")));
 
 		yield return www;
 		if (www.error == null)
